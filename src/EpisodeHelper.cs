@@ -131,7 +131,7 @@ public class EpisodeHelper : MonoBehaviour
         }
         else
         {
-            _fadePanelCtrlReference.StartFadeOut();
+            _fadePanelCtrlReference.StartFadeOut(null);
         }
     }
 

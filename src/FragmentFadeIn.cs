@@ -27,6 +27,6 @@ public class FragmentFadeIn : MonoBehaviour
         }, () =>
         {
             return _spriteRenderer.color.a < 0.99f;
-        });
+        }, 0);
     }
 }

@@ -28,7 +28,7 @@ public class GameManager : MonoBehaviour
         {
             Destroy(gameObject);
         }
-        TimedTaskManagerInstance = new TimedTaskManager(this);
+        TimedTaskManagerInstance = new TimedTaskManager(true);
     }
 
 
