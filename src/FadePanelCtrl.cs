@@ -33,9 +33,9 @@ public class FadePanelCtrl : UIPanel
             _imageColor.a += (1f / levelCount);
             _W_OverlayImage.color = _imageColor;
 
-            // times counts from 0, so the callback fires on the last step, levelCount-1, when
+            // times counts levels from 1, so the callback fires on the last step, levelCount, when
             // alpha has just reached 1.
-            if (times == levelCount - 1)
+            if (times == levelCount)
             {
                 // Unlike fade-out, the callback here is not null-checked and must be given.
                 callback();
@@ -52,7 +52,7 @@ public class FadePanelCtrl : UIPanel
             _imageColor.a -= (1f / levelCount);
             _W_OverlayImage.color = _imageColor;
 
-            if (times == levelCount - 1)
+            if (times == levelCount)
             {
                 callback?.Invoke();
             }

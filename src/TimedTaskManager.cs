@@ -85,8 +85,8 @@ public class TimedTaskManager
     #region Tick方法
 
     /// <summary>
-    /// Order per frame: scaled timed, frame timed, unscaled timed, frame update, then scaled update
-    /// tasks. Only running slots are ticked.
+    /// Order per frame: scaled timed, frame timed, unscaled timed, frame update, scaled update, then
+    /// unscaled update tasks. Only running slots are ticked.
     /// </summary>
     public void Tick(int currentFrameCount, float currentTime)
     {
@@ -139,6 +139,15 @@ public class TimedTaskManager
             if (secondBasedUpdateTaskList[i].IsRunning)
             {
                 secondBasedUpdateTaskList[i].Tick(currentTime);
+            }
+        }
+
+        // 检查所有基于秒数的不受TimeScale影响的UpdateTask是否到点
+        for (var i = 0; i < unscaledTimeSecondBasedUpdateTaskList.Count; i++)
+        {
+            if (unscaledTimeSecondBasedUpdateTaskList[i].IsRunning)
+            {
+                unscaledTimeSecondBasedUpdateTaskList[i].Tick(_selfUnscaledTime);
             }
         }
     }
@@ -216,7 +225,7 @@ public class TimedTaskManager
         {
             if (!unscaleTimeSecondBasedTimedTaskList[i].IsRunning)
             {
-                unscaleTimeSecondBasedTimedTaskList[i].Init(callback, _currentTime, allSeriesCount,
+                unscaleTimeSecondBasedTimedTaskList[i].Init(callback, _selfUnscaledTime, allSeriesCount,
                     perSeriesBaseInterval, firstDelay,
                     perSeriesOffsetTime, levelPerSeries, perLevelBaseInterval, perLevelOffsetTime);
                 // The id returned here is the slot index, not a value from Init.
@@ -225,7 +234,7 @@ public class TimedTaskManager
         }
 
         unscaleTimeSecondBasedTimedTaskList.Add(new SecondBasedTimedTask(unscaleTimeSecondBasedTimedTaskList.Count));
-        unscaleTimeSecondBasedTimedTaskList[unscaleTimeSecondBasedTimedTaskList.Count - 1].Init(callback, _currentTime,
+        unscaleTimeSecondBasedTimedTaskList[unscaleTimeSecondBasedTimedTaskList.Count - 1].Init(callback, _selfUnscaledTime,
             allSeriesCount, perSeriesBaseInterval, firstDelay,
             perSeriesOffsetTime, levelPerSeries, perLevelBaseInterval, perLevelOffsetTime);
         return unscaleTimeSecondBasedTimedTaskList.Count - 1;
@@ -333,7 +342,7 @@ public class TimedTaskManager
         {
             if (!unscaledTimeSecondBasedUpdateTaskList[i].IsRunning)
             {
-                unscaledTimeSecondBasedUpdateTaskList[i].Init(callback, continueCondition, _currentTime,
+                unscaledTimeSecondBasedUpdateTaskList[i].Init(callback, continueCondition, _selfUnscaledTime,
                     perSeriesBaseInterval,
                     firstDelay,
                     perSeriesOffsetTime, levelPerSeries, perLevelBaseInterval, perLevelOffsetTime);
@@ -343,7 +352,7 @@ public class TimedTaskManager
 
         unscaledTimeSecondBasedUpdateTaskList.Add(new SecondBasedUpdateTask());
         unscaledTimeSecondBasedUpdateTaskList[unscaledTimeSecondBasedUpdateTaskList.Count - 1].Init(callback,
-            continueCondition, _currentTime,
+            continueCondition, _selfUnscaledTime,
             perSeriesBaseInterval,
             firstDelay,
             perSeriesOffsetTime, levelPerSeries, perLevelBaseInterval, perLevelOffsetTime);

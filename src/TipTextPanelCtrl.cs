@@ -27,13 +27,12 @@ public class TipTextPanelCtrl : UIPanel
         ShowThisPanel();
 
         _W_TipText.text = targetText;
-        // The stored task id is never set from AddTimeTask, so it stays -1 and earlier hide timers
-        // are not removed.
+        // An earlier tip's hide timer is removed, so it cannot hide this newer text early.
         if (_hideTaskID != -1)
         {
             GameManager.TimedTaskManagerInstance.RemoveSecondBasedTimeTask(_hideTaskID);
         }
-        GameManager.TimedTaskManagerInstance.AddTimeTask(DelayHidePanel, time);
+        _hideTaskID = GameManager.TimedTaskManagerInstance.AddTimeTask(DelayHidePanel, time);
     }
 
     /// <summary>

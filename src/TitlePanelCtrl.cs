@@ -26,6 +26,7 @@ public class TitlePanelCtrl : UIPanel
 
         //注册方法
         _W_StartButton.onClick.AddListener(StartGame);
+        _W_QuitButton.onClick.AddListener(QuitGame);
     }
 
     public void StartGame()
@@ -38,5 +39,11 @@ public class TitlePanelCtrl : UIPanel
 
         //隐藏GameObject
         gameObject.SetActive(false);
+    }
+
+    public void QuitGame()
+    {
+        //退出游戏
+        Application.Quit();
     }
 }

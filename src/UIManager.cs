@@ -116,8 +116,8 @@ public class UIManager : MonoBehaviour
 
     public void Button_ClickDialog()
     {
-        // The index is never advanced here, so each click shows the same line until something else
-        // changes _currentDialogIndex.
+        // Each click advances to the next line; Start has already shown the first.
+        _currentDialogIndex++;
         _dialogText.text = _dialogStringList[_currentDialogIndex];
     }
 
