@@ -355,8 +355,9 @@ namespace UnityEngine
             {
                 var wasBuilding = Engine.building;
                 Engine.building = true;
-                var prefab = Build(File.ReadAllText(file + ".prefab"), null);
-                prefab.prefabText = File.ReadAllText(file + ".prefab");
+                var text = File.ReadAllText(file + ".prefab");
+                var prefab = Build(text, null);
+                prefab.prefabText = text;
                 prefab.inScene = false;
                 Engine.roots.Remove(prefab);
                 Engine.building = wasBuilding;
