@@ -43,8 +43,9 @@ public class ChoicePanelCtrl : UIPanel
                 return;
             }
 
-            // Once the condition holds, endAction runs at once and no buttons are created, leaving
-            // the panel shown.
+            // Once the condition holds, no buttons are created: the panel is hidden and endAction
+            // runs at once.
+            HideThisPanel();
             endAction();
             return;
         }
@@ -68,10 +69,10 @@ public class ChoicePanelCtrl : UIPanel
         GameObject choiceInstance = Instantiate(_choicePrefab, _W_ChoiceHolder.transform);
         choiceInstance.GetComponent<ChoiceHelper>().Set(item, () =>
         {
-            // endAction runs before the buttons are destroyed, so it can still read the chosen
-            // item or open the next choice group.
-            endAction();
+            // The buttons are cleared before endAction runs, so a next choice group that it opens
+            // is not cleared with them.
             ClearChoicesAndHidePanel();
+            endAction();
         });
     }
 

@@ -79,8 +79,8 @@ public class DialoguePanelCtrl : UIPanel
     {
         Debug.Log("结束了一串Dialogue");
 
-        //先回调方法
-        _normalProcessCallback?.Invoke();
+        //先取出回调，清理之后再调用，回调里开始的新对话不会被清理
+        UnityAction callback = _normalProcessCallback;
 
         Debug.Log("!!!!!!!!!!!!!!!!!!!");
 
@@ -91,6 +91,8 @@ public class DialoguePanelCtrl : UIPanel
 
         //隐藏掉整个Panel
         HideThisPanel();
+
+        callback?.Invoke();
     }
 
     /// <summary>

@@ -103,7 +103,7 @@ public class FrameBasedUpdateTask
                     + (currentSeries - 2) * _perSeriesOffsetFrame
                     
                     - (_perLevelBaseInterval
-                       + (_perLevelBaseInterval - (_levelPerSeries - 2) * _perLevelOffsetFrame))
+                       + (_perLevelBaseInterval + (_levelPerSeries - 2) * _perLevelOffsetFrame))
                        
                        
                     * (_levelPerSeries - 1) / 2

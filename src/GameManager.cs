@@ -19,7 +19,8 @@ public class GameManager : MonoBehaviour
     
     void Awake()
     {
-        // Only the first GameManager becomes Instance. Later copies destroy their own object.
+        // Only the first GameManager becomes Instance and makes the task manager. Later copies
+        // destroy their own object and leave the queued tasks alone.
         if (Instance == null)
         {
             Instance = this;
@@ -27,6 +28,7 @@ public class GameManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
         TimedTaskManagerInstance = new TimedTaskManager(true);
     }

@@ -36,7 +36,7 @@ public class NervousPanelCtrl : UIPanel
     public void AddNervous()
     {
         ShowThisPanel();
-        // The count only grows; values above 2 match no case, so the level-2 loop keeps running.
+        // The count only grows; values above 2 keep level 2 and restart its loop after StopNervous.
         PlayerNervousCount++;
         PlayNervous();
     }
@@ -59,6 +59,7 @@ public class NervousPanelCtrl : UIPanel
                 StartCoroutine(PlayNervousLevel1());
                 break;
             case 2:
+            default:
                 StopAllCoroutines();
                 StartCoroutine(PlayNervousLevel2());
                 break;

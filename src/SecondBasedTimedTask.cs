@@ -106,7 +106,7 @@ public class SecondBasedTimedTask
                     + (currentSeries - 2) * _perSeriesOffsetTime
                     
                     - (_perLevelBaseInterval
-                       + (_perLevelBaseInterval - (_levelPerSeries - 2) * _perLevelOffsetTime))
+                       + (_perLevelBaseInterval + (_levelPerSeries - 2) * _perLevelOffsetTime))
                     * (_levelPerSeries - 1) / 2f
                     ;
             }

@@ -66,6 +66,12 @@ public class JobTests
         host.Run("click Next");
         Assert.DoesNotContain("button: Next", Screen);
         Assert.Contains("sprite: Frag2A", Screen);
+        // A dialogue that the callback starts is shown, not cleared with the one that ended.
+        var dialogue = Play.Find<DialoguePanelCtrl>("DialoguePanel");
+        dialogue.ShowDialogue_NormalProcess(new[] { new TextInEpisodeInfo { Content = "One" } },
+            () => dialogue.ShowDialogue_NormalProcess(new[] { new TextInEpisodeInfo { Content = "Two" } }));
+        host.Run("click Next");
+        Assert.Contains("text: Two", Screen);
     }
 
     [Fact]
@@ -114,6 +120,21 @@ public class JobTests
         Assert.Equal(4, GameObject.FindGameObjectsWithTag("ExplosionFragment").Length);
         Assert.Contains("button: Friends", Screen);
         Assert.DoesNotContain("button: Glory", Screen);
+        // A choice group that endAction opens keeps its buttons.
+        var choices = Play.Find<ChoicePanelCtrl>("ChoicePanel");
+        choices.ShowChoices(Group("One"), () => choices.ShowChoices(Group("Two"), () => { }));
+        host.Run("click One");
+        Assert.Contains("button: Two", Screen);
+    }
+
+    static ChoiceGroupSO Group(string label)
+    {
+        var item = ScriptableObject.CreateInstance<ChoiceItemSO>();
+        item.TextContent = label;
+        item.ChoiceInternalEventInstance = new ChoiceInternalEvent();
+        var group = ScriptableObject.CreateInstance<ChoiceGroupSO>();
+        group.ChoiceList = new System.Collections.Generic.List<ChoiceItemSO> { item };
+        return group;
     }
 
     [Fact]
@@ -289,6 +310,13 @@ public class JobTests
         tasks.AddTimeTask(level => calls.Add(level + "@" + tick), 0.1f, 2, 0.5f, 0, 2, 0.2f);
         for (tick = 1; tick < 30; tick++) tasks.Tick(tick, tick * 0.07f);
         Assert.Equal(new[] { "1@2", "2@5", "1@9", "2@12" }, calls);
+        // A second GameManager destroys itself and keeps the queued tasks.
+        Play.Scene("GameScene01");
+        var fired = false;
+        GameManager.TimedTaskManagerInstance.AddTimeTask(level => fired = true, 0.5f);
+        new GameObject("SecondGameManager").AddComponent<GameManager>();
+        Host.Frames(60);
+        Assert.True(fired);
     }
 
     [Fact]

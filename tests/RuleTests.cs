@@ -9,14 +9,22 @@ public class RuleTests
     static string Screen => Host.Screen();
 
     [Fact]
-    public void TimedTasks_FramesRunSeriesOfLevels()
+    public void TimedTasks_SeriesOfLevelsWithALevelOffsetStartTheirSeriesApart()
     {
         var tasks = new TimedTaskManager();
-        var frames = new List<int>();
+        List<int> frames = new(), seconds = new(), frameUpdates = new(), secondUpdates = new();
         var frame = 0;
-        tasks.AddTimeTask(level => frames.Add(frame), 2, 2, 10, 0, 3, 2);
+        // Level gaps of 2 and 2 + 3 frames or seconds; series starts 10 apart.
+        tasks.AddTimeTask(level => frames.Add(frame), 2, 2, 10, 0, 3, 2, 3);
+        tasks.AddTimeTask(level => seconds.Add(frame), 2f, 2, 10f, 0f, 3, 2f, 3f);
+        tasks.AddUpdateTask(level => frameUpdates.Add(frame), () => frameUpdates.Count < 6, 2, 10, 0, 3, 2, 3);
+        tasks.AddUpdateTask(level => secondUpdates.Add(frame), () => secondUpdates.Count < 6, 2f, 10f, 0f, 3, 2f, 3f);
         for (frame = 1; frame < 40; frame++) tasks.Tick(frame, frame);
-        Assert.Equal(new[] { 3, 5, 7, 13, 15, 17 }, frames);
+        var expected = new[] { 3, 5, 10, 13, 15, 20 };
+        Assert.Equal(expected, frames);
+        Assert.Equal(expected, seconds);
+        Assert.Equal(expected, frameUpdates);
+        Assert.Equal(expected, secondUpdates);
     }
 
     [Fact]
