@@ -122,19 +122,10 @@ public class JobTests
         Assert.DoesNotContain("button: Glory", Screen);
         // A choice group that endAction opens keeps its buttons.
         var choices = Play.Find<ChoicePanelCtrl>("ChoicePanel");
-        choices.ShowChoices(Group("One"), () => choices.ShowChoices(Group("Two"), () => { }));
+        choices.ShowChoices(Scenes.Group(false, Scenes.Item("One")),
+            () => choices.ShowChoices(Scenes.Group(false, Scenes.Item("Two")), () => { }));
         host.Run("click One");
         Assert.Contains("button: Two", Screen);
-    }
-
-    static ChoiceGroupSO Group(string label)
-    {
-        var item = ScriptableObject.CreateInstance<ChoiceItemSO>();
-        item.TextContent = label;
-        item.ChoiceInternalEventInstance = new ChoiceInternalEvent();
-        var group = ScriptableObject.CreateInstance<ChoiceGroupSO>();
-        group.ChoiceList = new System.Collections.Generic.List<ChoiceItemSO> { item };
-        return group;
     }
 
     [Fact]
