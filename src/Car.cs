@@ -66,7 +66,7 @@ public class Car : MonoBehaviour
         mouseDragging = true;
         // The offset keeps the grab point under the cursor instead of snapping the car's origin to
         // it.
-        offsetPos = transform.position - (Vector3)_mainCamera.ScreenPointToRay(Input.mousePosition).GetPoint(mouseDistance); ;
+        offsetPos = transform.position - _mainCamera.ScreenPointToRay(Input.mousePosition).GetPoint(mouseDistance);
     }
 
     void OnMouseUp()

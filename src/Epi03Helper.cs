@@ -20,7 +20,7 @@ public class Epi03Helper : EpisodeHelper
         _epi03_CarInteraction.InitialByEpisodeHelper(OnCertainFragmentFinishedEventInstance);
         _carInteractionGO.SetActive(false);
         _baseImageGO = transform.Find("BaseImage").gameObject;
-        _baseImageGO.gameObject.SetActive(false);
+        _baseImageGO.SetActive(false);
     }
     
     /// <summary>

@@ -10,7 +10,7 @@ public class ExplosionUtility : MonoBehaviour
     /// </summary>
     private void OnCollisionEnter2D(Collision2D other)
     {
-        if (other.collider.CompareTag(_ExplosionFragmentTagStr) == true)
+        if (other.collider.CompareTag(_ExplosionFragmentTagStr))
         {
             Destroy(other.gameObject);
         }
