@@ -17,7 +17,7 @@ public class Epi09Helper : EpisodeHelper
 {
     private ChoicePanelCtrl _choicePanelCtrlReference;
 
-    private NervousPanelCtrl _nervousPanelCtrlRefernece;
+    private NervousPanelCtrl _nervousPanelCtrlReference;
 
     [Header("选项第一部分，2选1加焦虑那个")] [SerializeField]
     private ChoiceGroupSO _choiceGroup_Part1;
@@ -60,7 +60,7 @@ public class Epi09Helper : EpisodeHelper
 
         // Resolved unconditionally because both the ending check and EndThisEpisode use the
         // nervous panel.
-        _nervousPanelCtrlRefernece =
+        _nervousPanelCtrlReference =
             OverlayUIManager.OverlayUIManagerInstance.AllUIPanelReferenceDictionary[OverlayUIPanelEnum.Nervous]
                 .GetComponent<NervousPanelCtrl>();
         // Stays hidden until StartThisEpisode reactivates it.
@@ -140,7 +140,7 @@ public class Epi09Helper : EpisodeHelper
     /// </summary>
     private void Epi9_CheckForEndGame()
     {
-        if (_nervousPanelCtrlRefernece.PlayerNervousCount == 2)
+        if (_nervousPanelCtrlReference.PlayerNervousCount == 2)
         {
             _dialoguePanelCtrlReference.ShowDialogue_NormalProcess(failed_SelfTextArray,
                 () => { SceneManager.LoadScene("FailedScene");});
@@ -154,7 +154,7 @@ public class Epi09Helper : EpisodeHelper
     {
         // The nervous panel is hidden only on the normal path; the failure path loads another
         // scene instead.
-        _nervousPanelCtrlRefernece.HideThisPanel();
+        _nervousPanelCtrlReference.HideThisPanel();
         Debug.Log(name + "的拼图结束了，开始显示After部分的dialogue");
         _dialoguePanelCtrlReference.ShowDialogue_NormalProcess(after_SelfTextArray,
             () => { PrepareNextEpisode();});

@@ -187,8 +187,8 @@ public class EpisodeHelper : MonoBehaviour
     }
 
 
-    public void _Debug__Log(string ll)
+    public void _Debug__Log(string message)
     {
-        Debug.Log(ll);
+        Debug.Log(message);
     }
 }

@@ -15,7 +15,7 @@ public class TimedTaskManager
     private List<FrameBasedTimedTask> frameBasedTimedTaskList;
     
     // 用于存储不受Time.scale影响的基于时间的Task
-    private List<SecondBasedTimedTask> unscaleTimeSecondBasedTimedTaskList;
+    private List<SecondBasedTimedTask> unscaledTimeSecondBasedTimedTaskList;
 
 
     /// <summary>
@@ -71,12 +71,12 @@ public class TimedTaskManager
             frameBasedUpdateTaskList.Add(new FrameBasedUpdateTask());
         }
         
-        unscaleTimeSecondBasedTimedTaskList = new List<SecondBasedTimedTask>();
+        unscaledTimeSecondBasedTimedTaskList = new List<SecondBasedTimedTask>();
 
         // Unscaled timed tasks start with a smaller pool of 64 slots, which grows the same way.
         for (var i = 0; i < 64; i++)
         {
-            unscaleTimeSecondBasedTimedTaskList.Add(new SecondBasedTimedTask(i));
+            unscaledTimeSecondBasedTimedTaskList.Add(new SecondBasedTimedTask(i));
         }
     }
 
@@ -116,11 +116,11 @@ public class TimedTaskManager
         // Time.timeScale has no effect on it.
         _selfUnscaledTime += Time.unscaledDeltaTime;
         // 检查所有基于秒数的不受TimeScale影响的Task是否到点
-        for (var i = 0; i < unscaleTimeSecondBasedTimedTaskList.Count; i++)
+        for (var i = 0; i < unscaledTimeSecondBasedTimedTaskList.Count; i++)
         {
-            if (unscaleTimeSecondBasedTimedTaskList[i].IsRunning)
+            if (unscaledTimeSecondBasedTimedTaskList[i].IsRunning)
             {
-                unscaleTimeSecondBasedTimedTaskList[i].Tick(_selfUnscaledTime);
+                unscaledTimeSecondBasedTimedTaskList[i].Tick(_selfUnscaledTime);
             }
         }
 
@@ -221,11 +221,11 @@ public class TimedTaskManager
             return -1;
         }
 
-        for (var i = 0; i < unscaleTimeSecondBasedTimedTaskList.Count; i++)
+        for (var i = 0; i < unscaledTimeSecondBasedTimedTaskList.Count; i++)
         {
-            if (!unscaleTimeSecondBasedTimedTaskList[i].IsRunning)
+            if (!unscaledTimeSecondBasedTimedTaskList[i].IsRunning)
             {
-                unscaleTimeSecondBasedTimedTaskList[i].Init(callback, _selfUnscaledTime, allSeriesCount,
+                unscaledTimeSecondBasedTimedTaskList[i].Init(callback, _selfUnscaledTime, allSeriesCount,
                     perSeriesBaseInterval, firstDelay,
                     perSeriesOffsetTime, levelPerSeries, perLevelBaseInterval, perLevelOffsetTime);
                 // The id returned here is the slot index, not a value from Init.
@@ -233,11 +233,11 @@ public class TimedTaskManager
             }
         }
 
-        unscaleTimeSecondBasedTimedTaskList.Add(new SecondBasedTimedTask(unscaleTimeSecondBasedTimedTaskList.Count));
-        unscaleTimeSecondBasedTimedTaskList[unscaleTimeSecondBasedTimedTaskList.Count - 1].Init(callback, _selfUnscaledTime,
+        unscaledTimeSecondBasedTimedTaskList.Add(new SecondBasedTimedTask(unscaledTimeSecondBasedTimedTaskList.Count));
+        unscaledTimeSecondBasedTimedTaskList[unscaledTimeSecondBasedTimedTaskList.Count - 1].Init(callback, _selfUnscaledTime,
             allSeriesCount, perSeriesBaseInterval, firstDelay,
             perSeriesOffsetTime, levelPerSeries, perLevelBaseInterval, perLevelOffsetTime);
-        return unscaleTimeSecondBasedTimedTaskList.Count - 1;
+        return unscaledTimeSecondBasedTimedTaskList.Count - 1;
     }
 
 
