@@ -1,6 +1,6 @@
 // Stand-ins for the inspector attributes of Unity (UnityEngine) and of Odin Inspector
 // (Sirenix.OdinInspector) that the scripts carry. They only describe the editor; like in a built
-// game, they do nothing. The empty namespace Unity is here because NervousPanelCtrl names it.
+// game, they do nothing.
 using System;
 
 namespace UnityEngine
@@ -44,13 +44,6 @@ namespace Sirenix.OdinInspector
     }
 
     public class ShowInInspectorAttribute : Attribute
-    {
-    }
-}
-
-namespace Unity
-{
-    public static class Namespace
     {
     }
 }
